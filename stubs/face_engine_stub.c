@@ -127,6 +127,11 @@ static Stats stats(const Image *img, MRECT r)
     return s;
 }
 
+static double mean_gray(const Stats *s)
+{
+    return s->count > 0 ? (s->sum[0] + s->sum[1] + s->sum[2]) / (3.0 * s->count) : 0;
+}
+
 static int32_t is_live(const Image *img, MRECT r, float threshold)
 {
     Stats s = stats(img, r);
@@ -194,8 +199,7 @@ static int process(Engine *engine, const Image *img, const ASF_MultiFaceInfo *fa
     {
         MRECT r = faces->faceRects[i];
         Stats s = stats(img, r);
-        double count = s.count > 0 ? s.count : 1;
-        engine->ages[i] = (int32_t)((s.sum[0] + s.sum[1] + s.sum[2]) / (3 * count) / 3);
+        engine->ages[i] = (int32_t)(mean_gray(&s) / 3);
         engine->genders[i] = s.sum[0] > s.sum[2] ? 0 : 1;
         engine->roll[i] = 0;
         engine->yaw[i] = (float)(((r.left + r.right) / 2.0 - img->width / 2.0) * 90 / img->width);
@@ -223,16 +227,16 @@ static int extract(Engine *engine, const Image *img, const SingleFaceInfo *face,
 {
     int32_t i, j;
     MRECT r = face->faceRect;
+    int32_t w = r.right - r.left, h = r.bottom - r.top;
     int rc = check(engine, img, FORMAT_BGR24);
     if (rc != STUB_OK)
         return rc;
     for (i = 0; i < 4; i++)
         for (j = 0; j < 4; j++)
         {
-            int32_t w = r.right - r.left, h = r.bottom - r.top;
             MRECT cell = { r.left + j * w / 4, r.top + i * h / 4, r.left + (j + 1) * w / 4, r.top + (i + 1) * h / 4 };
             Stats s = stats(img, cell);
-            engine->feature[i * 4 + j] = (uint8_t)(s.count > 0 ? (s.sum[0] + s.sum[1] + s.sum[2]) / (3.0 * s.count) : 0);
+            engine->feature[i * 4 + j] = (uint8_t)mean_gray(&s);
         }
     feature->feature = engine->feature;
     feature->featureSize = FEATURE_SIZE;
